@@ -250,8 +250,7 @@ namespace WindowsFormsApp1 {
         /// back into localized text.
         /// </summary>
         public DataTable Change_values_parameters_toDt(DataTable dt, string[] str) {
-            DataTable new_dt = new DataTable();
-            new_dt = dt.Copy();
+            DataTable new_dt = dt.Copy();
             for(int i = 0; i < new_dt.Rows.Count; i++) {
                 if(new_dt.Rows[i]["DoorStatus"].ToString() == str[0]) {
                     new_dt.Rows[i]["DoorStatus"] = GeneralResources.IsClosed;
