@@ -139,8 +139,6 @@ namespace WindowsFormsApp1 {
         /// <param name="timeStamp">Метка времени начала вывода графика.</param>
         /// <param name="ptSeries">Указатель на сформированную serias.</param>
         private void Func_series_param(Color color, string par, DateTime timeStamp, Series ptSeries) {
-            bool no_data = false;
-            string first_str = string.Empty;
             // SystemColors.Control as the stored color makes the series transparent, which hides
             // it while keeping its points.
             if(color != SystemColors.Control) {
@@ -150,19 +148,14 @@ namespace WindowsFormsApp1 {
                 ptSeries.MarkerBorderColor = Color.Transparent;
             }
             if(par != GeneralResources.NoData2) {
-                first_str = par;
-            } else {
-                no_data = true;
-            }
-            if(no_data == false) {
-                ptSeries.Points.AddXY(timeStamp.ToOADate(), Convert.ToDouble(first_str));
+                ptSeries.Points.AddXY(timeStamp.ToOADate(), Convert.ToDouble(par));
                 ptSeries.EmptyPointStyle.MarkerColor = color;
                 ptSeries.EmptyPointStyle.BorderColor = color;
                 ptSeries.EmptyPointStyle.MarkerStyle = MarkerStyle.Cross;
             } else {
                 // A missing reading still adds a point at the same time, marked empty, so every
                 // series keeps one point per reading and the gap draws with no marker.
-                ptSeries.Points.AddXY(timeStamp.ToOADate(), new object[] { String.Empty });
+                ptSeries.Points.AddXY(timeStamp.ToOADate(), String.Empty);
                 ptSeries.Points.Last().IsEmpty = true;
                 ptSeries.EmptyPointStyle.MarkerColor = Color.Transparent;
                 ptSeries.EmptyPointStyle.MarkerStyle = MarkerStyle.None;
